@@ -7,6 +7,9 @@ using Newtonsoft.Json;
 using FromRabbitMqtoAddress;
 using System.Net.Http;
 using CSRedis;
+using System.Configuration;
+using System.Data.Common;
+using System.Data.SQLite;
 
 namespace FromRabbitMqtoAddress
 {
@@ -15,12 +18,12 @@ namespace FromRabbitMqtoAddress
         public static ConnectionFactory factory  ;
         public static IConnection connection      ;
         public static IModel channel               ;
-        public static IRedisClient csredis        ;
+        public static IRedisClientSync csredis        ;
 
 
         static void Main(string[] args)
         {
-        
+            DbProviderFactories.RegisterFactory("System.Data.SQLite", SQLiteFactory.Instance);
 
             csredis = new RedisClient("localhost");
 
@@ -139,6 +142,7 @@ namespace FromRabbitMqtoAddress
             Console.WriteLine(" Press [enter] to exit.");
             // Keeps the process alive. Consuming stops when Enter is pressed and Main returns.
             Console.ReadLine();
+            connection.Close();
         }
         /// <summary>
         /// One shared instance is reused for every lookup.
@@ -170,10 +174,9 @@ namespace FromRabbitMqtoAddress
         }
         public static string getAddress(string la, string lo)
         {
-            // The logged URL host differs from the one requested below, so the log does not show
-            // the real target.
-            Console.WriteLine("http://localhost:8081/geo/util/getAddress.php?la=" + la + "&lo=" + lo);
-            return  httpGet("http://geo.example:8081/geo/util/getAddress.php?la=" + la + "&lo=" + lo);
+            string url = ConfigurationManager.AppSettings["geoUrl"] + "?la=" + la + "&lo=" + lo;
+            Console.WriteLine(url);
+            return  httpGet(url);
         }
     }
 }
