@@ -3,7 +3,8 @@
 # ms03.db, publishes positions to the exchange "logs" and reads the results back.
 cd "$(dirname "$0")/.."
 command -v amqp-publish >/dev/null || { apt-get update && apt-get install -y amqp-tools; }
-for p in redis-server beam.smp stubs/geo/server.js; do pgrep -f $p >/dev/null && was_up="$was_up $p"; done
+servers="redis-server beam.smp stubs/geo/server.js net10.0/FromRabbitMqtoAddress"
+for p in $servers; do pgrep -f $p >/dev/null && was_up="$was_up $p"; done
 
 rm -f ms03.db tests/out.log tests/in
 mkfifo tests/in
@@ -46,7 +47,7 @@ fi
 echo > tests/in
 check "Enter ends the process" ended
 kill $keep 2>/dev/null
-for p in redis-server beam.smp stubs/geo/server.js; do
+for p in $servers; do
     case "$was_up" in *$p*) ;; *) pkill -f $p;; esac
 done
 rm -f tests/in
