@@ -23,7 +23,7 @@ address() { sql "$1" "SELECT address FROM GPS_History WHERE sn_imei_id = :i"; }
 cached() { redis-cli get "addres:$1"; }
 send() { amqp-publish -e logs -b "{\"sn_imei_id\":\"$1\",\"l_datetime\":\"2026-12-13T10:00:00\",\"r_datetime\":\"2026-12-13T10:00:05\",\"latitude\":$2,\"longitude\":$3}"; }
 
-no_row() { grep -q "no lo encontro" tests/out.log && is 0 sql 0 "SELECT count(*) FROM GPS_History WHERE address IS NOT NULL"; }
+no_row() { grep -q "no lo encontro" tests/out.log && is 0 sqlite3 ms03.db "SELECT count(*) FROM GPS_History WHERE address IS NOT NULL"; }
 miss() { address S | grep -q "^Santiago, " && address B | grep -q "^Berlin, " &&
          is "$(address S)" cached -33.45,-70.66 && is "$(address B)" cached 52.52,13.405; }
 refused() { is Error address E && is Error cached 95,-70.66; }
