@@ -8,7 +8,7 @@ for p in $servers; do pgrep -f $p >/dev/null && was_up="$was_up $p"; done
 
 rm -f ms03.db tests/out.log tests/in
 mkfifo tests/in
-sleep 600 > tests/in &
+sleep 1200 > tests/in &
 keep=$!
 (./start.sh < tests/in > tests/out.log 2>&1; echo "start.sh exited" >> tests/out.log) &
 
