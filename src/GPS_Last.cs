@@ -19,7 +19,7 @@ namespace FromRabbitMqtoAddress
         public System.DateTime r_datetime { get; set; }
         /// <summary>
         /// These two values form the cache key and the lookup query string exactly as
-        /// double.ToString renders them.
+        /// double.ToString renders them in the invariant culture.
         /// </summary>
         public double latitude { get; set; }
         public double longitude { get; set; }

@@ -10,6 +10,7 @@ using CSRedis;
 using System.Configuration;
 using System.Data.Common;
 using System.Data.SQLite;
+using System.Globalization;
 
 namespace FromRabbitMqtoAddress
 {
@@ -47,8 +48,8 @@ namespace FromRabbitMqtoAddress
             var consumer = new EventingBasicConsumer(channel);
 
             
-            // Runs once per delivered message. Any exception here is thrown after the message was
-            // already auto-acknowledged, so that position is not retried.
+            // Runs once per delivered message. The message is acknowledged only after the save, so
+            // when anything here throws it goes back to the queue once the channel closes.
             consumer.Received += (model, ea) => 
             {
                 var body = ea.Body;
@@ -61,7 +62,7 @@ namespace FromRabbitMqtoAddress
                 // Key is "addres:" plus latitude, a comma and longitude, e.g.
                 // "addres:-33.45,-70.66". The set below must build the same string or entries are
                 // never hit.
-                string addres = csredis.Get("addres:"+t.latitude+","+t.longitude);
+                string addres = csredis.Get("addres:"+t.latitude.ToString(CultureInfo.InvariantCulture)+","+t.longitude.ToString(CultureInfo.InvariantCulture));
 
                 Console.WriteLine("--->"+addres+"<---");
 
@@ -76,12 +77,13 @@ namespace FromRabbitMqtoAddress
 
 
 
-                // Null means a cache miss. Whatever getAddress returns is cached, including
-                // "Error", so a failed lookup sticks for that coordinate.
+                // Null means a cache miss. What getAddress returns is cached, but not "Error", so a
+                // failed lookup is asked again next time.
                 if (addres == null)
                 {
-                    addres = getAddress(t.latitude + "", t.longitude + "");
-                    csredis.Set("addres:" + t.latitude + "," + t.longitude, addres);
+                    addres = getAddress(t.latitude.ToString(CultureInfo.InvariantCulture), t.longitude.ToString(CultureInfo.InvariantCulture));
+                    if (addres != "Error")
+                        csredis.Set("addres:" + t.latitude.ToString(CultureInfo.InvariantCulture) + "," + t.longitude.ToString(CultureInfo.InvariantCulture), addres);
                     Console.WriteLine("- from web -> " + addres);
                 }
                 else
@@ -129,15 +131,15 @@ namespace FromRabbitMqtoAddress
                     // Called on both branches. When no row was found there are no changes, so
                     // nothing is written.
                     db.SaveChanges();
+                    channel.BasicAck(ea.DeliveryTag, false);
                    
                 }//Aqui termina el using
      
 
 
             };
-            // autoAck is true, so the broker drops each message on delivery whether or not the
-            // handler succeeds.
-            channel.BasicConsume(queueName, true, consumer);
+            // autoAck is false: the handler acknowledges each message after its save.
+            channel.BasicConsume(queueName, false, consumer);
 
             Console.WriteLine(" Press [enter] to exit.");
             // Keeps the process alive. Consuming stops when Enter is pressed and Main returns.
