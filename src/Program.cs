@@ -62,7 +62,8 @@ namespace FromRabbitMqtoAddress
                 // Key is "addres:" plus latitude, a comma and longitude, e.g.
                 // "addres:-33.45,-70.66". The set below must build the same string or entries are
                 // never hit.
-                string addres = csredis.Get("addres:"+t.latitude.ToString(CultureInfo.InvariantCulture)+","+t.longitude.ToString(CultureInfo.InvariantCulture));
+                string la = t.latitude.ToString(CultureInfo.InvariantCulture), lo = t.longitude.ToString(CultureInfo.InvariantCulture);
+                string addres = csredis.Get("addres:"+la+","+lo);
 
                 Console.WriteLine("--->"+addres+"<---");
 
@@ -81,9 +82,9 @@ namespace FromRabbitMqtoAddress
                 // failed lookup is asked again next time.
                 if (addres == null)
                 {
-                    addres = getAddress(t.latitude.ToString(CultureInfo.InvariantCulture), t.longitude.ToString(CultureInfo.InvariantCulture));
+                    addres = getAddress(la, lo);
                     if (addres != "Error")
-                        csredis.Set("addres:" + t.latitude.ToString(CultureInfo.InvariantCulture) + "," + t.longitude.ToString(CultureInfo.InvariantCulture), addres);
+                        csredis.Set("addres:" + la + "," + lo, addres);
                     Console.WriteLine("- from web -> " + addres);
                 }
                 else
