@@ -2,13 +2,13 @@ using System;
 
 namespace FromRabbitMqtoAddress
 {
+    /// <summary>
+    /// One row per stored position. Program matches a row by sn_imei_id, r_datetime and
+    /// l_datetime together, so those three must identify at most one row or SingleOrDefault
+    /// throws.
+    /// </summary>
     public partial class GPS_History
     {
-        /// <summary>
-        /// One row per stored position. Program matches a row by sn_imei_id, r_datetime and
-        /// l_datetime together, so those three must identify at most one row or SingleOrDefault
-        /// throws.
-        /// </summary>
         public long gps_info_history_auto_id { get; set; }
         public string sn_imei_id { get; set; }
         public Nullable<int> alarm_id { get; set; }

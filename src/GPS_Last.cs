@@ -2,12 +2,12 @@ using System;
 
 namespace FromRabbitMqtoAddress
 {
+    /// <summary>
+    /// Shape of each queue message, filled by JsonConvert from the message body. Only
+    /// sn_imei_id, both datetimes, latitude and longitude are used after deserializing.
+    /// </summary>
     public partial class GPS_Last
     {
-        /// <summary>
-        /// Shape of each queue message, filled by JsonConvert from the message body. Only
-        /// sn_imei_id, both datetimes, latitude and longitude are used after deserializing.
-        /// </summary>
         public int gps_info_last_auto_id { get; set; }
         public string sn_imei_id { get; set; }
         /// <summary>
