@@ -15,8 +15,8 @@ namespace FromRabbitMqtoAddress
         public System.DateTime l_datetime { get; set; }
         public System.DateTime r_datetime { get; set; }
         /// <summary>
-        /// Plain doubles, so the cache key is built from their default string form and may vary
-        /// with culture and precision.
+        /// Plain doubles. The cache key is built from the message's GPS_Last copies, not from
+        /// these.
         /// </summary>
         public double latitude { get; set; }
         public double longitude { get; set; }
